@@ -86,7 +86,7 @@ public class CarSpawners
 						float overlap_width = Mathf.Abs(x_overlap_other - x_overlap);
 						float overlap_height = Mathf.Abs(z_overlap_other - z_overlap);
 
-						_player.SetDead((overlap_width > overlap_height)? DEAD.SMASH_UP : DEAD.SMASH_FRONT);
+						_player.SetDead((overlap_width > overlap_height)? DEAD.SMASH : DEAD.WINDOW);
 
 						return carSpawner.carInfos[i];
 					}

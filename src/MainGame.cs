@@ -105,14 +105,15 @@ public class MainGame : MonoBehaviour {
         MyAds.Update();
         SoundManager.Instance.UpdateAll();
 
-        // While an interstitial is on screen, input is disabled every frame, before Util.Update
-        // and the state machine run in this frame.
+        Util.Update();
+
+        // While an interstitial is on screen, input is disabled every frame, after Util.Update
+        // clears the flag and before the state machine runs in this frame.
         if (AdmobAdListener.InterstitialVisible)
         {
             Util.DisableInput = true;
         }
 
-        Util.Update();
         StateMachine.Update();
 
         player.Update();

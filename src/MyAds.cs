@@ -17,6 +17,16 @@ public class MyAds : MonoBehaviour
     static int CurrentScreenCounter = 0;
 
     /// <summary>
+    /// Where the ad settings are read from at start.
+    /// </summary>
+    public string address;
+
+    void Start()
+    {
+        StartCoroutine(InitLoadDataFromURL(address));
+    }
+
+    /// <summary>
     /// Coroutine that fetches the remote ad settings and sets the static flags from them. A request
     /// error disables ads and sets NO_INTERNET.
     /// </summary>

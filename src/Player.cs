@@ -292,7 +292,7 @@ public class Player
             return;
         }
 
-        if (roadInfo.roadType == ROADS.ROAD)
+        if (roadInfo.roadType == ROADS.GRASS)
         {
             LastSafePosition = _nV;
         }
@@ -372,7 +372,7 @@ public class Player
             RoadInfo roadInfo = GenerateLevel.Instance.GetRoadInfo(targetPosition.z + _moveDirection.z);
             if (roadInfo != null)
             {
-                if (roadInfo.roadType == ROADS.ROAD)
+                if (roadInfo.roadType == ROADS.GRASS)
                 {
                     if (tutorialMode == false)
                     {

@@ -19,7 +19,7 @@ public class TransistionState : BaseState
         Instance = this;
     }
 
-    public static TransistionState GetInstance(BaseState _targetState, bool _isUp, Color _color, float _alpha = 1.0f)
+    public static TransistionState GetInstance(BaseState _targetState, bool _isUp, Color _color = default(Color), float _alpha = 1.0f)
     {
         color = _color;
         color.a = _alpha;
