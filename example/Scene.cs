@@ -250,6 +250,13 @@ public class Scene
         FrameLoop.Step();
     }
 
+    /// <summary>Grey, as a locked character's name or a setting that is off.</summary>
+    static string Dim(GUIDraw d)
+    {
+        float brightest = Math.Max(d.color.r, Math.Max(d.color.g, d.color.b));
+        return brightest > 0.1f && brightest < 0.9f ? " (dim)" : "";
+    }
+
     /// <summary>The state, the texts and textures drawn in the last frame, the sounds heard since the last print,
     /// the ads and a top-down map of the rows around the player.</summary>
     public string Print()
@@ -257,9 +264,9 @@ public class Scene
         bool title = Math.Abs(main.titleScript.transform.position.x) < 5;
         StringBuilder screen = new StringBuilder("state: " + State + (title ? ", title" : "") + "\n");
         List<GUIDraw> drawn = GUI.draws.Where(d => d.rect.width > 0 && d.color.a > 0).ToList();
-        screen.Append("texts: " + string.Join(" | ", drawn.Where(d => d.text != null).Select(d => "\"" + d.text + "\"").Distinct()) + "\n");
-        screen.Append("textures: " + string.Join(", ", drawn.Where(d => d.texture != null && d.texture != "WhitePixel")
-            .Select(d => d.texture + (Math.Max(d.color.r, Math.Max(d.color.g, d.color.b)) < 0.9f ? " (dim)" : "")).Distinct()) + "\n");
+        // A text is drawn with black outline copies first: its own colour is the last one.
+        screen.Append("texts: " + string.Join(" | ", drawn.Where(d => d.text != null).GroupBy(d => d.text).Select(g => "\"" + g.Key + "\"" + Dim(g.Last()))) + "\n");
+        screen.Append("textures: " + string.Join(", ", drawn.Where(d => d.texture != null && d.texture != "WhitePixel").Select(d => d.texture + Dim(d)).Distinct()) + "\n");
         screen.Append("sounds: " + string.Join(", ", AudioSource.heard) + "\n");
         AudioSource.heard.Clear();
         screen.Append("ads: " + (AdmobAd.Instance().BannerShowing ? "banner " : "") + (AdmobAd.Instance().InterstitialShowing ? "full-screen" : "") + "\n");
