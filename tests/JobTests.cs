@@ -284,7 +284,7 @@ public class JobTests
     {
         // Seed 1 has traffic on row 2.
         Play p = new Play(1, "1110").Do("tap");
-        p.Until(() => p.screen.Contains("CarHonk") | (p.screen = p.scene.Print()).Contains("CarHonk"), 20);
+        p.Until(() => AudioSource.heard.Any(s => s.StartsWith("CarHonk")), 20);
         Vector3 engine = p.Main.asCar.transform.position;
         Vector3 player = MainGame.GetPlayerPosition();
         float nearest = CarInfo.activeCars.Min(c => (c.position - player).sqrMagnitude);
