@@ -117,8 +117,8 @@ public class Scene
         main.asCar.clip = AudioClip.Create("CarEngine", 44100, 1, 44100, false);
         main.asCar.loop = true;
         SeemlessLooper looper = Make("Ambience").AddComponent<SeemlessLooper>();
-        looper.clip1 = AudioClip.Create("Ambience1", 441000, 1, 44100, false);
-        looper.clip2 = AudioClip.Create("Ambience2", 441000, 1, 44100, false);
+        looper.clip1 = AudioClip.Create("clip1", 441000, 1, 44100, false);
+        looper.clip2 = AudioClip.Create("clip2", 441000, 1, 44100, false);
         GameObject ads = Make("Ads");
         ads.AddComponent<MyAds>().address = adsAddress;
         ads.AddComponent<AdmobAdListener>().debug = false;

@@ -67,7 +67,7 @@ namespace UnityEngine
             if (b.enabled) Send(b, "OnEnable");
         }
 
-        static bool Running(MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy && GameObject.all.Contains(b.gameObject);
+        static bool Running(MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
         static void Remove(GameObject go)
         {
