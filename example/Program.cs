@@ -25,7 +25,14 @@ public static class Program
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            Console.WriteLine(scene.Run(line));
+            try
+            {
+                Console.WriteLine(scene.Run(line));
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("bad command: " + e.Message);
+            }
         }
     }
 }
