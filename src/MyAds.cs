@@ -117,6 +117,7 @@ public class MyAds : MonoBehaviour
                     }
                     else
                     {
+                        SHOW_IN_GAME = false;
                         Debug.Log("Found the word(SHOW_IN_GAME): \"" + lines[1] + "\""); ;
                     }
                 }
@@ -130,6 +131,7 @@ public class MyAds : MonoBehaviour
                     }
                     else
                     {
+                        SHOW_FULLSCREEN = false;
                         Debug.Log("Found the word(SHOW_FULLSCREEN): \"" + lines[2] + "\""); ;
                     }
                 }

@@ -63,6 +63,11 @@ public class RuleTests
         p = new Play(ads: "file://" + file).Do("tap");
         Assert.True(MyAds.ENABLE_ADS);
         Assert.Equal("ads: banner ", p.Line("ads"));
+
+        File.WriteAllText(file, "|..ON\nOFF\nOFF\n3\n|");
+        p = new Play(ads: "file://" + file).Do("tap");
+        Assert.False(MyAds.SHOW_FULLSCREEN);
+        Assert.Equal("ads: ", p.Line("ads"));
     }
 
     [Fact]
