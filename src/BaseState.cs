@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.InteropServices;
 
 public class BaseState
 {	
@@ -179,7 +178,7 @@ public class BaseState
 		return backRect;
 	}
 	
-	public static void DrawText(Rect _rect, string _str, Color _color, [Optional, DefaultParameterValue (TextAnchor.MiddleCenter)]TextAnchor _textAnchor, float _heightScale = 1f)
+	public static void DrawText(Rect _rect, string _str, Color _color, TextAnchor _textAnchor = TextAnchor.MiddleCenter, float _heightScale = 1f)
 	{
 		GUI.skin.label.alignment =  _textAnchor;
 		
@@ -210,7 +209,7 @@ public class BaseState
 		GUI.Label (_rect, _str);
 	}
 	
-	public static void DrawTextNormal(Rect _rect, string _str, Color _color, [Optional, DefaultParameterValue (TextAnchor.MiddleCenter)]TextAnchor _textAnchor, float _heightScale = 1f)
+	public static void DrawTextNormal(Rect _rect, string _str, Color _color, TextAnchor _textAnchor = TextAnchor.MiddleCenter, float _heightScale = 1f)
 	{
 		GUI.skin.label.alignment =  _textAnchor;
 		GUI.skin.label.fontSize = (int)(_rect.height*_heightScale);
