@@ -14,7 +14,7 @@ public class StateMachine{
 	/// Records the outgoing state before switching; Exit runs on the old state before Enter runs on
 	/// the new one, and null is allowed for either.
 	/// </summary>
-	public static void SetState(BaseState _NS)
+	public static void SetState(BaseState _newState)
 	{
 		PreviousGameState = CurrentGameState;
 		if(CurrentGameState !=null)
@@ -22,7 +22,7 @@ public class StateMachine{
 			CurrentGameState.Exit();			
 		}
 		
-		CurrentGameState = _NS;
+		CurrentGameState = _newState;
 		
 		if(CurrentGameState !=null)
 		{
