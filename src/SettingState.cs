@@ -15,11 +15,11 @@ public class SettingState : BaseState
 
     Rect okRect = new Rect(-10, 0, 0, 0);
 
-    Rect rect1 = new Rect(-10, 0, 0, 0);
-    Rect rect2 = new Rect(-10, 0, 0, 0);
-    Rect rect3 = new Rect(-10, 0, 0, 0);
-    Rect rect4 = new Rect(-10, 0, 0, 0);
-    Rect rect5 = new Rect(-10, 0, 0, 0);
+    Rect batteryRect = new Rect(-10, 0, 0, 0);
+    Rect shadowRect = new Rect(-10, 0, 0, 0);
+    Rect soundRect = new Rect(-10, 0, 0, 0);
+    Rect achievementsRect = new Rect(-10, 0, 0, 0);
+    Rect tutorialRect = new Rect(-10, 0, 0, 0);
 
     Color gray = Color.gray;
     Color white = Color.white;
@@ -62,19 +62,19 @@ public class SettingState : BaseState
                 SoundManager.Instance.PlayGUI();
                 StateMachine.SetState(MenuState.Instance);
             }
-            else if (rect1.Contains(Util.MousePostionInverse))
+            else if (batteryRect.Contains(Util.MousePostionInverse))
             {
                 SoundManager.Instance.PlayGUI();
                 enableBattery = !enableBattery;
                 SetFPS(enableBattery);
             }
-            else if (rect2.Contains(Util.MousePostionInverse))
+            else if (shadowRect.Contains(Util.MousePostionInverse))
             {
                 SoundManager.Instance.PlayGUI();
                 enableShadow = !enableShadow;
                 SetShadow(enableShadow);
             }
-            else if (rect3.Contains(Util.MousePostionInverse))
+            else if (soundRect.Contains(Util.MousePostionInverse))
             {
                 // Sound is toggled before the click so the click is heard only when turning sound
                 // on.
@@ -82,12 +82,12 @@ public class SettingState : BaseState
                 SetSound(enableSound);
                 SoundManager.Instance.PlayGUI();
             }
-            else if (rect4.Contains(Util.MousePostionInverse))
+            else if (achievementsRect.Contains(Util.MousePostionInverse))
             {
                 SoundManager.Instance.PlayGUI();
                 GG.ShowAchievements();
             }
-            else if (rect5.Contains(Util.MousePostionInverse))
+            else if (tutorialRect.Contains(Util.MousePostionInverse))
             {
                 SoundManager.Instance.PlayGUI();
                 // Tutorial takes effect via Exit, which asks the menu to rebuild the level.
@@ -120,24 +120,24 @@ public class SettingState : BaseState
 
         // Top row holds Tutorial, Battery, Shadows left to right; bottom row Sounds and
         // Achievements at the outer columns.
-        rect5 = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
+        tutorialRect = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
 
-        rect1 = new Rect(width / 2 + (-eggSize * 0.5f + 0 * eggSize), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
-        rect2 = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
-        rect3 = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
-        rect4 = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
+        batteryRect = new Rect(width / 2 + (-eggSize * 0.5f + 0 * eggSize), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
+        shadowRect = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
+        soundRect = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
+        achievementsRect = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
 
-        DrawLabel(rect5, "Tutorial");
-        DrawLabel(rect1, "Battery");
-        DrawLabel(rect2, "Shadows");
-        DrawLabel(rect3, "Sounds");
-        DrawLabel(rect4, "Achievements");
+        DrawLabel(tutorialRect, "Tutorial");
+        DrawLabel(batteryRect, "Battery");
+        DrawLabel(shadowRect, "Shadows");
+        DrawLabel(soundRect, "Sounds");
+        DrawLabel(achievementsRect, "Achievements");
 
-        DrawTexture(rect5, MainGame.Instance.textureFlag, !enableTutorial);
-        DrawTexture(rect1, MainGame.Instance.textureBattery, !enableBattery);
-        DrawTexture(rect2, MainGame.Instance.textureSunrise, !enableShadow);
-        DrawTexture(rect3, MainGame.Instance.textureSound, !enableSound);
-        DrawTexture(rect4, MainGame.Instance.textureGamePad, false);
+        DrawTexture(tutorialRect, MainGame.Instance.textureFlag, !enableTutorial);
+        DrawTexture(batteryRect, MainGame.Instance.textureBattery, !enableBattery);
+        DrawTexture(shadowRect, MainGame.Instance.textureSunrise, !enableShadow);
+        DrawTexture(soundRect, MainGame.Instance.textureSound, !enableSound);
+        DrawTexture(achievementsRect, MainGame.Instance.textureGamePad, false);
 
         okRect = DrawBackButton(MainGame.Instance.textureBack, stateTime);
     }
@@ -214,25 +214,24 @@ public class SettingState : BaseState
         PlayerPrefs.SetInt("PLAYER_INDEX", Mathf.RoundToInt(MainGame.Instance.playerCharacter.currentX));
     }
 
-    void DrawLabel(Rect rect1, string _text)
+    void DrawLabel(Rect _rect, string _text)
     {
-        Rect r = rect1;
-        r.x -= r.width * 1.0f;
-        r.width *= 3.0f;
-        r.y += r.height * 1.1f;
-        r.height *= 0.4f;
+        _rect.x -= _rect.width * 1.0f;
+        _rect.width *= 3.0f;
+        _rect.y += _rect.height * 1.1f;
+        _rect.height *= 0.4f;
         GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-        GUI.skin.label.fontSize = (int)(r.height * 0.7f);
+        GUI.skin.label.fontSize = (int)(_rect.height * 0.7f);
 
         // Draws a black copy offset one pixel up-left, then white on top, for a shadow outline.
-        r.x -= 1;
-        r.y -= 1;
+        _rect.x -= 1;
+        _rect.y -= 1;
         GUI.color = black;
-        GUI.Label(r, _text);
-        r.x += 1;
-        r.y += 1;
+        GUI.Label(_rect, _text);
+        _rect.x += 1;
+        _rect.y += 1;
         GUI.color = white;
-        GUI.Label(r, _text);
+        GUI.Label(_rect, _text);
 
     }
 
