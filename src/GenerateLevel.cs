@@ -56,7 +56,7 @@ public class GenerateLevel : MonoBehaviour
 	{
 		// Each row is 21 cells for x -10 to 9; a 1 places a tree or boulder, a 0 leaves the cell
 		// free. The last element is never read since x stops at 9.
-		int[][] arry = {
+		int[][] rows = {
 		 new int[]{1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 1},
 		 new int[]{1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 1},
 		 new int[]{1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 1, 1},
@@ -80,14 +80,14 @@ public class GenerateLevel : MonoBehaviour
 		 new int[]{1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1},
 		};
 		
-		for (int i = 0; i < arry.Length; ++i)
+		for (int i = 0; i < rows.Length; ++i)
 		{
 			int z = endIndex;
 			// Rows are read bottom-up, so the last array entry becomes the nearest row.
-			int[] data = arry[arry.Length - i -1];
+			int[] data = rows[rows.Length - i -1];
 		
-			previousType = 0;
-			ROADS roadType = (ROADS)previousType;
+			previousType = (int)ROADS.GRASS;
+			ROADS roadType = ROADS.GRASS;
 			RoadInfo tempRoadInfo = new RoadInfo(roadType, 0, z);
 			
 			tempRoadInfo.road.GetComponent<GrassMaterialToggle>().ToggleMaterial();
@@ -156,32 +156,27 @@ public class GenerateLevel : MonoBehaviour
 
 		int min = 1;
 		int max = 1;
-		//grass
-		if (nextType == 0)
+		if (nextType == (int)ROADS.GRASS)
 		{
 			min = 1;
 			max = 5;
 		}
-		//traffic
-		else if (nextType == 1)
+		else if (nextType == (int)ROADS.RAILS)
 		{
 			min = 1;
 			max = 3;
 		}
-		//rails
-		else if (nextType == 2)
+		else if (nextType == (int)ROADS.TRAFFIC)
 		{
 			min = 1;
 			max = 3;
 		}
-		//waterpad
-		else if (nextType == 3)
+		else if (nextType == (int)ROADS.WATERPAD)
 		{
 			min = 1;
 			max = 4;
 		}
-		//waterlog
-		else if (nextType == 4)
+		else if (nextType == (int)ROADS.WATERLOG)
 		{
 			min = 1;
 			max = 4;
@@ -206,7 +201,7 @@ public class GenerateLevel : MonoBehaviour
 
 		//always start with grass
 		if (_zIndex == 0)
-			_type = 0;
+			_type = (int)ROADS.GRASS;
 		
 		previousType = _type;
 		ROADS roadType = (ROADS)_type;
@@ -225,11 +220,11 @@ public class GenerateLevel : MonoBehaviour
 				if (xIndex == 5 || xIndex == -5)
 					isValidLocation = true;
 				
-				bool inStartArea = OutOfStart(xIndex, _zIndex);
+				bool outOfStart = OutOfStart(xIndex, _zIndex);
 
 				// A cell gets content where no free path runs and it is outside the start area, on
 				// the wall columns, or on any row at z -5 or below.
-				if ((holes.legits[xIndex + 10] && inStartArea) || isValidLocation || _zIndex <= -5)
+				if ((holes.legits[xIndex + 10] && outOfStart) || isValidLocation || _zIndex <= -5)
 				{
 					//add items
 					if (UnityEngine.Random.Range(0, 2) == 0 || isValidLocation || _zIndex <= -5)
@@ -272,7 +267,7 @@ public class GenerateLevel : MonoBehaviour
 						
 					}
 					//add to the potential points for ruby!
-					else if (inStartArea && IsWithinBounds(xIndex))
+					else if (outOfStart && IsWithinBounds(xIndex))
 					{
 						legitLocations.Add(xIndex);
 					}
