@@ -200,7 +200,7 @@ public class GambleState : BaseState
             int required = CurrentRequiredRuby();
             string str = "" + current + " / " + required;
 
-            DrawRubyWithText(str, eggSize, true); ;
+            DrawRubyWithText(str, eggSize, true);
            
         }
 

@@ -104,7 +104,7 @@ public class MyAds : MonoBehaviour
                     {
                         ENABLE_ADS = false;
                         NO_INTERNET = false;
-                        Debug.Log("Found the word: \"" + lines[0] + "\""); ;
+                        Debug.Log("Found the word: \"" + lines[0] + "\"");
                     }
                 }
                 
@@ -113,12 +113,12 @@ public class MyAds : MonoBehaviour
                     if (lines[1] == "ON")
                     {
                         SHOW_IN_GAME = true;
-                        Debug.Log("Found the word(SHOW_IN_GAME)T: \"" + lines[1] + "\""); ;
+                        Debug.Log("Found the word(SHOW_IN_GAME)T: \"" + lines[1] + "\"");
                     }
                     else
                     {
                         SHOW_IN_GAME = false;
-                        Debug.Log("Found the word(SHOW_IN_GAME): \"" + lines[1] + "\""); ;
+                        Debug.Log("Found the word(SHOW_IN_GAME): \"" + lines[1] + "\"");
                     }
                 }
 
@@ -127,12 +127,12 @@ public class MyAds : MonoBehaviour
                     if (lines[2] == "ON")
                     {
                         SHOW_FULLSCREEN = true;
-                        Debug.Log("Found the word(SHOW_IN_GAME)T: \"" + lines[2] + "\""); ;
+                        Debug.Log("Found the word(SHOW_IN_GAME)T: \"" + lines[2] + "\"");
                     }
                     else
                     {
                         SHOW_FULLSCREEN = false;
-                        Debug.Log("Found the word(SHOW_FULLSCREEN): \"" + lines[2] + "\""); ;
+                        Debug.Log("Found the word(SHOW_FULLSCREEN): \"" + lines[2] + "\"");
                     }
                 }
 
@@ -146,7 +146,7 @@ public class MyAds : MonoBehaviour
                     {
                         FullScreenCounter = count;
                     }
-                    Debug.Log("Parsed the num(SHOW_IN_GAME)T: \"" + count + "\""); ;
+                    Debug.Log("Parsed the num(SHOW_IN_GAME)T: \"" + count + "\"");
                 }
             }
             else

@@ -302,7 +302,7 @@ public class Player
         }
     }
 
-    public void Move(Vector3 _moveDirection, float _unused)
+    public void Move(Vector3 _moveDirection, float _delay)
     {
         StartedToMove = true;
 
@@ -432,7 +432,7 @@ public class Player
     float Arch()
     {
         float itemArch = currentItemInteraction != null ? currentItemInteraction.archDip : 0f;
-        float wave = Mathf.Sin(moveAlpha * 3.1415927f) * 0.5f;
+        float wave = Mathf.Sin(moveAlpha * Mathf.PI) * 0.5f;
         float arch = wave + itemArch;
 
         return arch;

@@ -27,7 +27,7 @@ public class CarInfo
 		position = new Vector3(_x, carGO.transform.position.y, _z);
 		
 		//track cars :) (exclude train)
-		if ((int)carType >= (int)CARS.Car1 && (int)carType <= (int)CARS.Car7)
+		if (carType >= CARS.Car1 && carType <= CARS.Car7)
 			activeCars.Add(carGO.transform);
 	}
 
@@ -35,7 +35,7 @@ public class CarInfo
 	public void Destroy()
 	{	
 		//track cars :) (exclude train)
-		if ((int)carType >= (int)CARS.Car1 && (int)carType <= (int)CARS.Car7)
+		if (carType >= CARS.Car1 && carType <= CARS.Car7)
 			activeCars.Remove(carGO.transform);
 	
 		GoFactorys.DestroyCar(carType, carGO);
