@@ -99,7 +99,7 @@ public class DeadState : BaseState
 	{
 		float width = Screen.width;
 		float height = Screen.height;
-		float resetBottonHeight =Util.Scale( 0.1f);
+		float bandHeight =Util.Scale( 0.1f);
 		
 		
 		
@@ -113,24 +113,24 @@ public class DeadState : BaseState
 		int requreRuby = CurrentRequiredRuby();
 		
 		
-		Color COLOR = new Color(0, 0f, 0, 0.7f);
-		Color COLOR2 = new Color(1,1,1,0.95f);
+		Color bandColor = new Color(0, 0f, 0, 0.7f);
+		Color textColor = new Color(1,1,1,0.95f);
 		
 		if(scoreSystem.HasNewBest)
 		{
 			// Slides in from the right as reverseSTateTime goes from 1 to 0, while the unlock bar
 			// slides in from the left.
 			bestBack= new Rect(width*0f + width*reverseSTateTime, 
-						   height/2.0f - (resetBottonHeight* 2.5f), 
+						   height/2.0f - (bandHeight* 2.5f), 
 							width, 
-						   resetBottonHeight);
+						   bandHeight);
 			
-			GUI.color = COLOR;
+			GUI.color = bandColor;
 			DrawTexture(bestBack, MainGame.Instance.WhitePixel, textScale);
 			
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 			GUI.skin.label.fontSize = (int)(bestBack.height*1.0f);
-			DrawText(bestBack, "New Best " + MainGame.Instance.scoreSystem.BestScore, COLOR2);
+			DrawText(bestBack, "New Best " + MainGame.Instance.scoreSystem.BestScore, textColor);
 		}
 		
 		
@@ -140,32 +140,32 @@ public class DeadState : BaseState
 		if(!hasUnlockedAll)
 		{
 			unlockBack= new Rect(0f - width*reverseSTateTime, 
-						   height/2.0f - (resetBottonHeight* 0.75f), 
+						   height/2.0f - (bandHeight* 0.75f), 
 							width, 
-						   resetBottonHeight);
+						   bandHeight);
 			
-			GUI.color = COLOR;
+			GUI.color = bandColor;
 			DrawTexture(unlockBack, MainGame.Instance.WhitePixel, textScale);
 			
 			bool hasEnoughMoney = currentMoney >= requreRuby;
 			if(!hasEnoughMoney)
 			{
 				
-				float margin = resetBottonHeight/5f;
+				float margin = bandHeight/5f;
 				string dollarStr =string.Empty + currentMoney + " / " + requreRuby;
 				float textWidth = GetTextWidth(dollarStr);
 				
 				Rect unlockTextRect = unlockBack;
 				// Moves the text left by half an icon plus a margin so that the text and the icon
 				// together stay centered.
-				unlockTextRect.x -= (resetBottonHeight * 0.5f+ margin);
+				unlockTextRect.x -= (bandHeight * 0.5f+ margin);
 				
 				
 				
-				Rect moneyRect = new Rect(width/2.0f + textWidth/2.0f -resetBottonHeight/2.0f - width*reverseSTateTime + margin, 
+				Rect moneyRect = new Rect(width/2.0f + textWidth/2.0f -bandHeight/2.0f - width*reverseSTateTime + margin, 
 							   unlockBack.y, 
-								resetBottonHeight, 
-							   resetBottonHeight);
+								bandHeight, 
+							   bandHeight);
 				
 				GUI.color = Color.white;
 				GUI.DrawTexture(moneyRect, scoreSystem.RubyIcon);
@@ -175,21 +175,21 @@ public class DeadState : BaseState
 			}
 			else
 			{
-				float margin = resetBottonHeight/4f;
+				float margin = bandHeight/4f;
 				
 				string dollarStr = "Unlock >>";
 				
 				Rect unlockTextRect = unlockBack;
-				unlockTextRect.x -= (resetBottonHeight * 0.5f+ margin);
-				DrawText(unlockTextRect, dollarStr, COLOR2);
+				unlockTextRect.x -= (bandHeight * 0.5f+ margin);
+				DrawText(unlockTextRect, dollarStr, textColor);
 				
 				
 				float textWidth = GetTextWidth(dollarStr);
 				
-				unlockIcon = new Rect(width/2.0f + textWidth/2.0f -resetBottonHeight/2.0f - width*reverseSTateTime+ margin, 
+				unlockIcon = new Rect(width/2.0f + textWidth/2.0f -bandHeight/2.0f - width*reverseSTateTime+ margin, 
 							   unlockBack.y, 
-								resetBottonHeight, 
-							   resetBottonHeight);
+								bandHeight, 
+							   bandHeight);
 				
 				
 				// Blinks with a 0.6 s period, red for the first 0.3 s and white for the rest.
@@ -210,37 +210,37 @@ public class DeadState : BaseState
 		
 		//Reset
 		
-		float tmpReverseSTateTime = width*reverseSTateTime;
+		float slideOffset = width*reverseSTateTime;
 		
 		
-		Rect tempDraw = new Rect(0 + tmpReverseSTateTime, 
-					   height/2.0f + resetBottonHeight*1f, 
+		Rect resetBack = new Rect(0 + slideOffset, 
+					   height/2.0f + bandHeight*1f, 
 						width, 
-					   resetBottonHeight);
-		GUI.color = COLOR;
-		DrawTexture(tempDraw, MainGame.Instance.WhitePixel, textScale);
+					   bandHeight);
+		GUI.color = bandColor;
+		DrawTexture(resetBack, MainGame.Instance.WhitePixel, textScale);
 		
-		float marginR = resetBottonHeight/5f;
+		float marginR = bandHeight/5f;
 		
 		
 		 
 		string strReset = "Reset";
 		float textWidthReset = BaseState.GetTextWidth(strReset);
 		
-		Rect textResetRect = tempDraw;
-		textResetRect.x -= (resetBottonHeight * 0.5f+ marginR);
+		Rect textResetRect = resetBack;
+		textResetRect.x -= (bandHeight * 0.5f+ marginR);
 		
 		
-		Rect imageResetBack = new Rect(width/2.0f + textWidthReset/2.0f -resetBottonHeight/2.0f - tmpReverseSTateTime + marginR, 
-					   tempDraw.y, 
-						resetBottonHeight, 
-					   resetBottonHeight);
+		Rect imageResetBack = new Rect(width/2.0f + textWidthReset/2.0f -bandHeight/2.0f - slideOffset + marginR, 
+					   resetBack.y, 
+						bandHeight, 
+					   bandHeight);
 		
-		GUI.color = COLOR2;
+		GUI.color = textColor;
 		
 		GUI.DrawTexture(imageResetBack, MainGame.Instance.textureReset);
 
-		DrawText(textResetRect, strReset, COLOR2);
+		DrawText(textResetRect, strReset, textColor);
 
 		
 		// A red flash that peaks halfway through the fade (sin of pi/2) and is zero at its start
