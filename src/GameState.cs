@@ -40,11 +40,11 @@ public class GameState : BaseState
     {
         float width = Screen.width;
         float height = Screen.height;
-        float eggSize = Util.Scale(0.1f);
+        float buttonSize = Util.Scale(0.1f);
 
-        float backSize = Util.Scale(0.02f);
-        // Pause button is eggSize square, centred horizontally, backSize from the top.
-        pauseRect = new Rect(width / 2 - eggSize / 2, backSize, eggSize, eggSize);
+        float margin = Util.Scale(0.02f);
+        // Pause button is buttonSize square, centred horizontally, margin from the top.
+        pauseRect = new Rect(width / 2 - buttonSize / 2, margin, buttonSize, buttonSize);
 
         GUI.color = Color.white;
         DrawTexture(pauseRect, MainGame.Instance.texturePause, 1f);

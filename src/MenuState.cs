@@ -92,15 +92,15 @@ public class MenuState : BaseState
     {
         float width = Screen.width;
         float height = Screen.height;
-        float eggSize = Util.Scale(0.18f);
+        float buttonSize = Util.Scale(0.18f);
 
-        float backSize = Util.Scale(0.02f);
-        characterRect = new Rect(backSize, height - eggSize - backSize, eggSize, eggSize);
+        float margin = Util.Scale(0.02f);
+        characterRect = new Rect(margin, height - buttonSize - margin, buttonSize, buttonSize);
         // The gamble button is hidden once every character is unlocked, which also makes its tap
         // fall through to starting play.
-        gambleRect = MainGame.Instance.playerCharacter.UnlockedAll() ? new Rect(-10, 0, 0, 0) : new Rect(backSize + eggSize + backSize, height - eggSize - backSize, eggSize, eggSize);
-        settingRect = new Rect(width - backSize - eggSize, height - eggSize - backSize, eggSize, eggSize);
-        leaderBoardRect = new Rect(width - backSize - eggSize - backSize - eggSize, height - eggSize - backSize, eggSize, eggSize);
+        gambleRect = MainGame.Instance.playerCharacter.UnlockedAll() ? new Rect(-10, 0, 0, 0) : new Rect(margin + buttonSize + margin, height - buttonSize - margin, buttonSize, buttonSize);
+        settingRect = new Rect(width - margin - buttonSize, height - buttonSize - margin, buttonSize, buttonSize);
+        leaderBoardRect = new Rect(width - margin - buttonSize - margin - buttonSize, height - buttonSize - margin, buttonSize, buttonSize);
 
         GUI.color = Color.white;
         GUI.DrawTexture(characterRect, MainGame.Instance.textureRabbit);

@@ -112,20 +112,20 @@ public class SettingState : BaseState
 
         float width = Screen.width;
         float height = Screen.height;
-        float eggSize = Util.Scale(0.18f);
-        float eggPadding = Util.Scale(0.04f);
-        float yOffset = eggPadding * 1.5f;
-        float xOffset = eggPadding * 2.0f;
-        float lablePadding = eggSize * 0.4f;
+        float buttonSize = Util.Scale(0.18f);
+        float buttonPadding = Util.Scale(0.04f);
+        float yOffset = buttonPadding * 1.5f;
+        float xOffset = buttonPadding * 2.0f;
+        float lablePadding = buttonSize * 0.4f;
 
         // Top row holds Tutorial, Battery, Shadows left to right; bottom row Sounds and
         // Achievements at the outer columns.
-        tutorialRect = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
+        tutorialRect = new Rect(width / 2 - (buttonSize * 0.5f + buttonSize + xOffset), height / 2 - (buttonSize + yOffset + lablePadding), buttonSize, buttonSize);
 
-        batteryRect = new Rect(width / 2 + (-eggSize * 0.5f + 0 * eggSize), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
-        shadowRect = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 - (eggSize + yOffset + lablePadding), eggSize, eggSize);
-        soundRect = new Rect(width / 2 - (eggSize * 0.5f + eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
-        achievementsRect = new Rect(width / 2 + (-eggSize * 0.5f + 1 * eggSize + xOffset), height / 2 + (0 * eggSize + yOffset - lablePadding), eggSize, eggSize);
+        batteryRect = new Rect(width / 2 + (-buttonSize * 0.5f + 0 * buttonSize), height / 2 - (buttonSize + yOffset + lablePadding), buttonSize, buttonSize);
+        shadowRect = new Rect(width / 2 + (-buttonSize * 0.5f + 1 * buttonSize + xOffset), height / 2 - (buttonSize + yOffset + lablePadding), buttonSize, buttonSize);
+        soundRect = new Rect(width / 2 - (buttonSize * 0.5f + buttonSize + xOffset), height / 2 + (0 * buttonSize + yOffset - lablePadding), buttonSize, buttonSize);
+        achievementsRect = new Rect(width / 2 + (-buttonSize * 0.5f + 1 * buttonSize + xOffset), height / 2 + (0 * buttonSize + yOffset - lablePadding), buttonSize, buttonSize);
 
         DrawLabel(tutorialRect, "Tutorial");
         DrawLabel(batteryRect, "Battery");
