@@ -16,10 +16,10 @@ public class PlayerInput
 
     public class MoveQueue
     {
-        public Vector3 vector3;
-        public MoveQueue(Vector3 _vector3)
+        public Vector3 direction;
+        public MoveQueue(Vector3 _direction)
         {
-            vector3 = _vector3;
+            direction = _direction;
         }
     }
     MoveQueue[] moveQueues = new MoveQueue[1];
@@ -117,7 +117,7 @@ public class PlayerInput
             {
                 if (player.IsReadyFlag())
                 {
-                    player.Move(moveQueues[0].vector3, hasDelay ? 0.2f : 0f);
+                    player.Move(moveQueues[0].direction, hasDelay ? 0.2f : 0f);
                     moveQueues[0] = null;
                     hasDelay = false;
                 }

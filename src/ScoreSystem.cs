@@ -225,7 +225,7 @@ public class ScoreSystem : MonoBehaviour{
 			
 			Rect scoreRect_2 = scoreRect;
 			
-			BaseState.DrawText(scoreRect, string.Format (string.Empty + "{0}{1}", Score, GetMilestone()), Color.white, TextAnchor.MiddleLeft);
+			BaseState.DrawText(scoreRect, string.Format("{0}{1}", Score, GetMilestone()), Color.white, TextAnchor.MiddleLeft);
 			
 			// The best line appears only when an earlier best exists; once the run passes it, the
 			// label reads "Last" and the sound plays once per run.
