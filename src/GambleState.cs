@@ -194,13 +194,13 @@ public class GambleState : BaseState
             float height = Screen.height;
 
             float backSize = Util.Scale(0.03f);
-            float eggSize = Util.Scale(0.1f);
+            float textSize = Util.Scale(0.1f);
 
             int current = CurrentRuby();
             int required = CurrentRequiredRuby();
             string str = "" + current + " / " + required;
 
-            DrawRubyWithText(str, eggSize, true);
+            DrawRubyWithText(str, textSize, true);
            
         }
 
@@ -209,11 +209,11 @@ public class GambleState : BaseState
             float width = Screen.width;
             float height = Screen.height;
 
-            float eggSize = Util.Scale(0.1f);
+            float bandHeight = Util.Scale(0.1f);
             float alpha = 1.0f;
-            // Band is centred on 65% of screen height and scales with boughtTextTime, e.g. eggSize
+            // Band is centred on 65% of screen height and scales with boughtTextTime, e.g. bandHeight
             // 100 at half progress gives a 50 px band.
-            Rect bg = new Rect(0, height * 0.65f - eggSize * boughtTextTime * 0.5f, width, eggSize * boughtTextTime);
+            Rect bg = new Rect(0, height * 0.65f - bandHeight * boughtTextTime * 0.5f, width, bandHeight * boughtTextTime);
             if (boughtFlipper < 0.5f)
                 GUI.color = new Color(1.0f, 1.0f, 1.0f, 0.8f);
             else
@@ -252,14 +252,14 @@ public class GambleState : BaseState
         float width = Screen.width;
         float height = Screen.height;
 
-        float eggSize = Util.Scale(0.015f);
+        float gap = Util.Scale(0.015f);
         Texture2D rubyTexture = MainGame.Instance.scoreSystem.RubyIcon;
 
         GUI.skin.label.fontSize = (int)sz;
         float textWidth = GUI.skin.label.CalcSize(new GUIContent(str)).x;
         float totalWidth = textWidth + sz;
          
-        // Offsets the pair so text plus icon sit roughly centred; a small gap of eggSize is then
+        // Offsets the pair so text plus icon sit roughly centred; a small gap is then
         // pushed between them.
         float left = (textWidth -sz)/2;
         
@@ -268,8 +268,8 @@ public class GambleState : BaseState
         Rect text = r;
         text.width = textWidth;
         text.x -= text.width;
-        text.x -= eggSize;
-        r.x += eggSize;
+        text.x -= gap;
+        r.x += gap;
 
         GUI.DrawTexture(r, rubyTexture);
         DrawText(text, str, Color.red, TextAnchor.MiddleLeft, 1f);
